@@ -21,7 +21,8 @@ namespace ALSARO.WebControls.Navigation
 	DefaultProperty("MenuData"),
 	DefaultEvent("MenuItemSelected"),
 	ToolboxData("<{0}:ASPnetMenu runat=server></{0}:ASPnetMenu>"),
-	ToolboxBitmap(typeof(ASPnetMenu), "ALSARO.WebControls.Navigation.ASPnetMenu.bmp")
+	ToolboxBitmap(typeof(ASPnetMenu), "ALSARO.WebControls.Navigation.ASPnetMenu.bmp"),
+	LicenseProvider(typeof(ALSARO.Licensing.LicenseProvider))
 	]
 	public class ASPnetMenu : WebControl, IPostBackEventHandler
 	{

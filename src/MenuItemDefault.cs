@@ -28,7 +28,7 @@ namespace ALSARO.WebControls.Navigation
 
 			if(URL != null)
 			{
-				output.AddAttribute(HtmlTextWriterAttribute.Href, URL);
+				output.AddAttribute(HtmlTextWriterAttribute.Href, URLAbsolute ? URL : Menu.BaseURL + URL);
 				if(URLTarget != null)
 					output.AddAttribute(HtmlTextWriterAttribute.Target, URLTarget);
 				output.RenderBeginTag(HtmlTextWriterTag.A);
@@ -68,7 +68,7 @@ namespace ALSARO.WebControls.Navigation
 
 			if(URL != null)
 			{
-				strImage += "<a href=\"" + URL + "\"";
+				strImage += "<a href=\"" + (URLAbsolute ? URL : Menu.BaseURL + URL) + "\"";
 
 				if(URLTarget != null)
 					strImage += " target=" + URLTarget;

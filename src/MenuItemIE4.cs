@@ -170,15 +170,14 @@ using System.Xml;
 					LeftIconDown + "', " +
 					rightIconID + ", '" +
 					RightIconDown + "', 'down');";
-				// Mouse up restores the over state, but uses the plain RightIcon, unlike the left
-				// icon.
+				// Mouse up restores the over state of the class and both icons.
 				upscript = "if (document.readyState == 'complete') aspnm_updateCell('" +
 					ClientSideID + "', '" +
 					CssClassOver + "', " +
 					leftIconID + ", '" +
 					LeftIconOver + "', " +
 					rightIconID + ", '" +
-					RightIcon + "', 'down');";
+					RightIconOver + "', 'down');";
 			}
 			
 			if(ItemType == "grip"){
@@ -375,14 +374,14 @@ using System.Xml;
 			if(ItemNode.HasChildNodes && Menu.Enabled && Menu.CurrentRenderingLevel != 0){
 
 				string expDir;
-				// A subgroup's own ExpandDirection counts only in FreeStyle; in Default style
-				// top-level items open below and left, all others right and down.
+				// A subgroup's own ExpandDirection counts only in FreeStyle; in ClassicHorizontal
+				// style top-level items open below and left, all others right and down.
 				if(ItemNode.ChildNodes[0].Attributes["ExpandDirection"] != null &&
 					Menu.MenuStyle == ASPnetMenuStyle.FreeStyle){
 					
 					expDir = ((XmlNode)ItemNode.ChildNodes[0].Attributes["ExpandDirection"]).Value.ToLower();
 				}else if(ItemNode.ParentNode == Menu.StartGroupNode &&
-					Menu.MenuStyle == ASPnetMenuStyle.Default){
+					Menu.MenuStyle == ASPnetMenuStyle.ClassicHorizontal){
 					
 					expDir = "belowleft";
 				}else{

@@ -317,8 +317,7 @@ namespace ALSARO.WebControls.Navigation
 		/// <param name="output">Output writer</param>
 		public override void RenderImageItem(HtmlTextWriter output)
 		{
-			// Builds the whole cell as one string, except for the title attribute, which is queued
-			// on the writer and attaches to the next tag rendered through it.
+			// Builds the whole cell as one string, the title attribute included.
 			string strImgTag;
 
 			strImgTag = "<td";
@@ -334,7 +333,7 @@ namespace ALSARO.WebControls.Navigation
 			}
 			if (Alt!=null)
 			{
-				output.AddAttribute("title",Alt);
+				strImgTag = strImgTag + " title=\"" + Alt + "\"";
 			}
 			if (ClientSideID!=null)
 			{
