@@ -21,6 +21,9 @@ namespace ALSARO.WebControls.Navigation
 
 		private string _Orientation;
 
+		/// <summary>
+		/// Wraps the group element and takes its Orientation attribute.
+		/// </summary>
 		public MenuGroup(XmlElement node, ASPnetMenu menu)
 		{
 			GroupNode = node;

@@ -23,6 +23,9 @@ namespace ALSARO.WebControls.Navigation
 		/// </summary>
 		public readonly ASPnetMenu Menu;
 
+		/// <summary>
+		/// Wraps the item element; nothing is read until a property is.
+		/// </summary>
 		public MenuItem(XmlElement node, MenuGroup parentGroup, ASPnetMenu menu)
 		{
 			ItemNode = node;

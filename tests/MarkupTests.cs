@@ -58,7 +58,7 @@ namespace ASPnetMenu.Tests
 			Assert.Matches("Whiskey</td><td [^>]*>Xray</td><td [^>]*>Yankee</td>\\s*</tr>", page);
 			Assert.DoesNotContain(">Old<", page);
 			Assert.DoesNotContain("gone", page);
-			Assert.Contains("&lt;MenuItem ID=&quot;y&quot; Label=&quot;Yankee&quot; /&gt;", page);
+			Assert.Contains(">w x y &lt;MenuData&gt;&lt;MenuGroup ID=&quot;main&quot;&gt;&lt;MenuItem ID=&quot;w&quot; Label=&quot;Whiskey&quot; /&gt;&lt;MenuItem ID=&quot;x&quot; Label=&quot;Xray&quot; /&gt;", page);
 		}
 
 		[Fact]

@@ -15,20 +15,23 @@
 		switch (IsPostBack ? null : Request.QueryString["do"])
 		{
 			case "build":
-				Menu1.LoadMenuData("<MenuData><MenuGroup><MenuItem ID='old' Label='Old' /></MenuGroup></MenuData>");
-				Menu1.TopGroup.Items.Clear();
-				item = Menu1.TopGroup.Items.Add();
-				item.ID = "x";
-				item.Label = "Xray";
+				Menu1.LoadMenuData("<MenuData><MenuGroup ID='main'><MenuItem ID='old' Label='Old' /></MenuGroup></MenuData>");
+				Menu1.Groups["main"].Items.Clear();
+				Menu1.Groups[0].Items.Add().ID = "x";
 				item = Menu1.TopGroup.Items.Add();
 				item.ID = "y";
 				item.Label = "Yankee";
 				item = Menu1.TopGroup.Items.AddAt(0);
 				item.ID = "w";
 				item.Label = "Whiskey";
+				Menu1.TopGroup.Items["x"].Label = "Xray";
 				Menu1.TopGroup.Items.Add().ID = "gone";
 				Menu1.TopGroup.Items.Remove("gone");
-				Saved.Text = Server.HtmlEncode(Menu1.SaveMenuData());
+				Menu1.TopGroup.Items.Add();
+				Menu1.TopGroup.Items.Remove(3);
+				foreach (ALSARO.WebControls.Navigation.MenuItem each in Menu1.TopGroup.Items)
+					Saved.Text += each.ID + " ";
+				Saved.Text += Server.HtmlEncode(Menu1.SaveMenuData());
 				break;
 			case "next":
 				Menu1.GoNextInGroup(true);
