@@ -1164,7 +1164,7 @@ namespace ALSARO.WebControls.Navigation
 			// This scans from the group's first child and stops at the first clickable item.
 			for (XmlNode curNode = SelectedItem.ParentGroup.GroupNode.FirstChild; curNode != null; curNode = curNode.NextSibling)
 			{
-				MenuItem curItem = MenuItemFromElement((XmlElement) curNode);
+				MenuItem curItem = MenuItemFromElement(curNode as XmlElement);
 				if (IsItemServerClickable(curItem)) 
 				{
 					SelectedItem = curItem;
@@ -1184,7 +1184,7 @@ namespace ALSARO.WebControls.Navigation
 			}
 			for (XmlNode curNode = SelectedItem.ParentGroup.GroupNode.LastChild; curNode != null; curNode = curNode.PreviousSibling)
 			{
-				MenuItem curItem = MenuItemFromElement((XmlElement) curNode);
+				MenuItem curItem = MenuItemFromElement(curNode as XmlElement);
 				if (IsItemServerClickable(curItem)) 
 				{
 					SelectedItem = curItem;
@@ -1215,7 +1215,7 @@ namespace ALSARO.WebControls.Navigation
 			// which can reselect the current item.
 			for (XmlNode curNode = SelectedItem.ItemNode.PreviousSibling; curNode != null; curNode = curNode.PreviousSibling)
 			{
-				MenuItem curItem = MenuItemFromElement((XmlElement) curNode);
+				MenuItem curItem = MenuItemFromElement(curNode as XmlElement);
 				if (IsItemServerClickable(curItem)) 
 				{
 					SelectedItem = curItem;
@@ -1247,7 +1247,7 @@ namespace ALSARO.WebControls.Navigation
 			}
 			for (XmlNode curNode = SelectedItem.ItemNode.NextSibling; curNode != null; curNode = curNode.NextSibling)
 			{
-				MenuItem curItem = MenuItemFromElement((XmlElement) curNode);
+				MenuItem curItem = MenuItemFromElement(curNode as XmlElement);
 				if (IsItemServerClickable(curItem)) 
 				{
 					SelectedItem = curItem;
@@ -1688,7 +1688,7 @@ namespace ALSARO.WebControls.Navigation
 			{
 				DefaultItemSelectedCssClassOver = MenuDocContainer.Attributes["DefaultItemSelectedCssClassOver"].Value;
 			}
-			if (MenuDocContainer.Attributes["DefaultItemSpacing"] != null)
+			if (MenuDocContainer.Attributes["DefaultItemSpacing"] != null && !Properties.ContainsKey("DefaultItemSpacing"))
 			{
 				DefaultItemSpacing = int.Parse(MenuDocContainer.Attributes["DefaultItemSpacing"].Value);
 			}
@@ -1719,7 +1719,8 @@ namespace ALSARO.WebControls.Navigation
 
 		private void ClearAttributeFromAll(string attributeName, XmlNode curNode)
 		{
-			curNode.Attributes.RemoveNamedItem(attributeName);
+			if (curNode.NodeType == XmlNodeType.Element)
+				curNode.Attributes.RemoveNamedItem(attributeName);
 			for(int i=0; i<curNode.ChildNodes.Count; i++)
 			{
 				ClearAttributeFromAll(attributeName, curNode.ChildNodes[i]);
@@ -1796,6 +1797,8 @@ namespace ALSARO.WebControls.Navigation
 			SetClientSideID((XmlElement) curGroup, this.ClientID + "g" + groupCount.ToString());
 			for(int i=0; i<curGroup.ChildNodes.Count; i++)
 			{
+				if (curGroup.ChildNodes[i].NodeType != XmlNodeType.Element)
+					continue;
 				itemCount++;
 				SetClientSideID((XmlElement) curGroup.ChildNodes[i], this.ClientID + "i" + itemCount.ToString());
 				if (curGroup.ChildNodes[i].HasChildNodes)
@@ -2116,6 +2119,7 @@ namespace ALSARO.WebControls.Navigation
 			Stream readerStream = Assembly.GetAssembly(GetType()).GetManifestResourceStream(resourceID);
 			StreamReader sReader = new StreamReader(readerStream);
 			string readerStr = sReader.ReadToEnd();
+			sReader.Close();
 			return readerStr;
 
 		}
@@ -2336,7 +2340,7 @@ namespace ALSARO.WebControls.Navigation
 			XmlElement item = null;
 			for (int i=0; i<curGroupNode.ChildNodes.Count; i++)
 			{
-				if (curGroupNode.ChildNodes[i].Attributes["ID"] != null && curGroupNode.ChildNodes[i].Attributes["ID"].Value == ItemID)
+				if (curGroupNode.ChildNodes[i].NodeType == XmlNodeType.Element && curGroupNode.ChildNodes[i].Attributes["ID"] != null && curGroupNode.ChildNodes[i].Attributes["ID"].Value == ItemID)
 				{
 					item = (XmlElement) curGroupNode.ChildNodes[i];
 				}
@@ -2362,7 +2366,7 @@ namespace ALSARO.WebControls.Navigation
 
 			for (int i=0; i<curGroupNode.ChildNodes.Count; i++)
 			{
-				if (MenuItemCondition(curGroupNode.ChildNodes[i]))
+				if (curGroupNode.ChildNodes[i].NodeType == XmlNodeType.Element && MenuItemCondition(curGroupNode.ChildNodes[i]))
 				{
 					return curGroupNode.ChildNodes[i];
 				}
@@ -2496,7 +2500,7 @@ namespace ALSARO.WebControls.Navigation
 			}
 			for (int i=0; i < curGroupNode.ChildNodes.Count; i++)
 			{
-				if (IsCurrentURL(MenuItemRedirectURL(curGroupNode.ChildNodes[i]), requirePath, matchQuery)) 
+				if (curGroupNode.ChildNodes[i].NodeType == XmlNodeType.Element && IsCurrentURL(MenuItemRedirectURL(curGroupNode.ChildNodes[i]), requirePath, matchQuery)) 
 				{
 					return curGroupNode.ChildNodes[i];
 				}
@@ -2534,7 +2538,7 @@ namespace ALSARO.WebControls.Navigation
 
 		private bool IsItemServerClickable(MenuItem item)
 		{
-            return !item.IsDisabled && (item.URL != null || item.ID != null);
+            return item != null && !item.IsDisabled && (item.URL != null || item.ID != null);
 		}
 
 		#endregion

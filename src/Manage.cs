@@ -251,8 +251,8 @@ namespace ALSARO.WebControls.Navigation
 				return Add();
 
 			XmlElement newGroupNode = _parentGroup.GroupNode.OwnerDocument.CreateElement("MenuItem");
-			// The cast assumes the node at that position is an element.
-			XmlElement otherGroupNode = (XmlElement)_parentGroup.GroupNode.ChildNodes[index];
+			// The node at that position may be an item, a comment or text.
+			XmlNode otherGroupNode = _parentGroup.GroupNode.ChildNodes[index];
 			_parentGroup.GroupNode.InsertBefore(newGroupNode, otherGroupNode);
 			return MenuItemFromChildNode(newGroupNode);
 		}
@@ -288,7 +288,7 @@ namespace ALSARO.WebControls.Navigation
 			foreach(XmlNode childNode in _parentGroup.GroupNode.ChildNodes)
 			{
 				// The first child with a matching ID wins when IDs repeat.
-				if(childNode.Attributes["ID"] != null && childNode.Attributes["ID"].Value == ItemID)
+				if(childNode.NodeType == XmlNodeType.Element && childNode.Attributes["ID"] != null && childNode.Attributes["ID"].Value == ItemID)
 					return (XmlElement)childNode;
 			}
 			return null;
@@ -308,7 +308,7 @@ namespace ALSARO.WebControls.Navigation
 		{
 			get
 			{
-				return true;
+				return false;
 			}
 		}
 		
@@ -316,7 +316,7 @@ namespace ALSARO.WebControls.Navigation
 		{
 			get
 			{
-				return null;
+				return _parentGroup.GroupNode;
 			}
 		}
 		
@@ -370,7 +370,10 @@ namespace ALSARO.WebControls.Navigation
 
 			public bool MoveNext()
 			{
-				index++;
+				// Comments and text between the items are passed over.
+				do
+					index++;
+				while (index < _items.Count && _items[index].NodeType != XmlNodeType.Element);
 				if (index >= _items.Count)
 					return false;
 				

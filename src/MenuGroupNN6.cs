@@ -101,7 +101,7 @@ using System.Xml.Xsl;
 					Menu.ExpandDelay + ", event)";
 				
 				// set default style if no stylesheet is loaded:
-				output.Write("style=\"position:absolute;visibility:hidden;z-index:999;top:0px;left0px;\" ");				
+				output.Write("style=\"position:absolute;visibility:hidden;z-index:999;top:0px;left:0px;\" ");				
 				
 				if(Menu.Enabled){
 					output.Write("onmouseover=\"" + overscript + "\" ");

@@ -45,10 +45,10 @@ using System.Xml;
 				output.AddAttribute("onmouseout", outscript);
 			}
 			// Mouse up returns to the over class, since the pointer is still over the cell on
-			// release.
+			// release, or to the plain class when there is no over class.
 			if(CssClassDown != null){
 				downscript += "this.className='" + CssClassDown + "';";
-				upscript += "this.className='" + CssClassOver + "';";
+				upscript += "this.className='" + (CssClassOver != null ? CssClassOver : CssClass) + "';";
 			}
 			// This onmouseup is added after the grip's stopDragging handler, so a grip item
 			// carries two onmouseup attributes.
@@ -312,8 +312,10 @@ using System.Xml;
 				itemHtml += " class=" + CssClass;
 			if(Alt != null)
 				itemHtml += " alt=\"" + Alt + "\"";
-			// Assignment rather than append replaces the subgroup scripts, so the img handlers
-			// hold only image, class and grip actions.
+			// The subgroup scripts are already on the cell, so the img handlers hold only image,
+			// class and grip actions.
+			overscript = "";
+			outscript = "";
 			if(ImageOver != null){
 				overscript = "this.src='" + ImageOver + "';";
 				outscript = "this.src='" + Image + "';";
@@ -335,7 +337,7 @@ using System.Xml;
 			}
 			if(ImageDown != null){
 				downscript += "this.src='" + ImageDown + "';";
-				upscript += "this.src='" + ImageOver + "';";
+				upscript += "this.src='" + (ImageOver != null ? ImageOver : Image) + "';";
 			}
 			if(CssClassDown != null){
 				downscript += "this.className='" + CssClassDown + "';";

@@ -384,8 +384,9 @@ namespace ALSARO.WebControls.Navigation
 			}
 
 						
-			// ImageOver replaces the expansion script held in these variables rather than
-			// appending to it; the expansion script is already on the td.
+			// The expansion script is already on the td, so the img handlers start empty.
+			eventMouseOver = "";
+			eventMouseOut = "";
 			if (ImageOver!=null)
 			{
 				eventMouseOver = "this.src='" + ImageOver + "';";

@@ -54,11 +54,16 @@ namespace ASPnetMenu.Tests
 		[Fact]
 		public void MenuBuiltInCodeRenders()
 		{
-			string page = host.Get("Default.aspx?do=build", Host.Chrome);
+			string page = host.Get("Default.aspx?do=build&DefaultItemSpacing=4", Host.Chrome);
 			Assert.Matches("Whiskey</td><td [^>]*>Xray</td><td [^>]*>Yankee</td>\\s*</tr>", page);
 			Assert.DoesNotContain(">Old<", page);
 			Assert.DoesNotContain("gone", page);
-			Assert.Contains(">w x y &lt;MenuData&gt;&lt;MenuGroup ID=&quot;main&quot;&gt;&lt;MenuItem ID=&quot;w&quot; Label=&quot;Whiskey&quot; /&gt;&lt;MenuItem ID=&quot;x&quot; Label=&quot;Xray&quot; /&gt;", page);
+			Assert.Contains("cellspacing=\"4\"", page);
+			Assert.Contains(">w x y &lt;MenuData DefaultItemSpacing=&quot;2&quot;&gt;&lt;MenuGroup ID=&quot;main&quot;&gt;&lt;MenuItem ID=&quot;w&quot; Label=&quot;Whiskey&quot; /&gt;&lt;MenuItem ID=&quot;x&quot; Label=&quot;Xray&quot; /&gt;", page);
+
+			string found = host.Get("Default.aspx?do=find", Host.Chrome);
+			Assert.Contains("<span id=\"Saved\">home products </span>", found);
+			Assert.DoesNotContain("Other", found);
 		}
 
 		[Fact]
@@ -131,6 +136,8 @@ namespace ASPnetMenu.Tests
 			Assert.Contains("aspnm_itemMsOver(&#39;Menu1i2&#39;, &#39;Menu1g2&#39;, &#39;rightdown&#39;, 5, 3", vertical);
 			Assert.Contains("cellspacing=\"4\" id=\"Menu1g1\"", vertical);
 
+			string pressed = host.Get("Default.aspx?DefaultItemCssClass=item&DefaultItemCssClassDown=down", Host.IE6);
+			Assert.Contains("onmousedown=\"this.className=&#39;down&#39;;\" onmouseup=\"this.className=&#39;item&#39;;\"", pressed);
 
 			string start = host.Get("Default.aspx?RenderStartGroupID=productsGroup", Host.IE6);
 			Assert.Contains(">Kits</td>", start);
@@ -171,6 +178,9 @@ namespace ASPnetMenu.Tests
 			string page = host.Get("Default.aspx?do=image", Host.Netscape7);
 			Assert.Matches("<td title=\"Picture\"[^>]*><a [^>]*><img src=\"pic.gif\"", page);
 			Assert.DoesNotMatch("<td [^>]*title=\"Picture\"[^>]*>After", page);
+
+			string ie = host.Get("Default.aspx?do=image", Host.IE6);
+			Assert.Contains("onmousedown=\"this.src='down.gif';\" onmouseup=\"this.src='pic.gif';\"", ie);
 		}
 
 		[Fact]

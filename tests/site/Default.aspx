@@ -15,7 +15,7 @@
 		switch (IsPostBack ? null : Request.QueryString["do"])
 		{
 			case "build":
-				Menu1.LoadMenuData("<MenuData><MenuGroup ID='main'><MenuItem ID='old' Label='Old' /></MenuGroup></MenuData>");
+				Menu1.LoadMenuData("<MenuData DefaultItemSpacing='2'><MenuGroup ID='main'><MenuItem ID='old' Label='Old' /></MenuGroup></MenuData>");
 				Menu1.Groups["main"].Items.Clear();
 				Menu1.Groups[0].Items.Add().ID = "x";
 				item = Menu1.TopGroup.Items.Add();
@@ -33,6 +33,11 @@
 					Saved.Text += each.ID + " ";
 				Saved.Text += Server.HtmlEncode(Menu1.SaveMenuData());
 				break;
+			case "find":
+				Menu1.TopGroup.Items.Remove("other");
+				foreach (ALSARO.WebControls.Navigation.MenuItem each in Menu1.TopGroup.Items)
+					Saved.Text += each.ID + " ";
+				break;
 			case "next":
 				Menu1.GoNextInGroup(true);
 				break;
@@ -41,6 +46,7 @@
 				item.ID = "pic";
 				item.Image = "pic.gif";
 				item.Alt = "Picture";
+				item.ImageDown = "down.gif";
 				item.URL = "pic.aspx";
 				Menu1.TopGroup.Items.Add().Label = "After";
 				break;
