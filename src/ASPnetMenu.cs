@@ -1961,7 +1961,7 @@ namespace ALSARO.WebControls.Navigation
 
 				// This reads the ClientSideID that AddClientSideIDs wrote earlier in
 				// RenderContents, so it must run after that step.
-				userScript = userScript.Replace("_main_group_", "'" + ((XmlNode)TopGroupNode.Attributes["ClientSideID"]).Value + "'");
+				userScript = userScript.Replace("_main_group_", "'" + TopGroupNode.Attributes["ClientSideID"].Value + "'");
 				
 				userScript += "</script>";
 				output.Write(userScript);
@@ -2079,7 +2079,7 @@ namespace ALSARO.WebControls.Navigation
 				userScript = userScript.Replace("_floating_alignment", "'" + userScriptAlignment + "'");
 				userScript = userScript.Replace("_floating_menu_", "'" + this.ClientID + "'");
 
-				userScript = userScript.Replace("_main_group_", "'" + ((XmlNode)TopGroupNode.Attributes["ClientSideID"]).Value + "'");
+				userScript = userScript.Replace("_main_group_", "'" + TopGroupNode.Attributes["ClientSideID"].Value + "'");
 
 				userScript += "</script>";
 				output.Write(userScript);
@@ -2397,10 +2397,9 @@ namespace ALSARO.WebControls.Navigation
 
 		internal bool IsSelectedMenuItem(XmlNode menuItemNode)
 		{
-			bool b = true;
 			// bool.Parse throws on any value other than "True" or "False", ignoring case and
 			// surrounding spaces.
-			return menuItemNode.Attributes["IsSelected"] != null && bool.Parse(menuItemNode.Attributes["IsSelected"].Value) == b;
+			return menuItemNode.Attributes["IsSelected"] != null && bool.Parse(menuItemNode.Attributes["IsSelected"].Value);
 		}
 
 		private MenuItem FindForceHighlightedMenuItem()
@@ -2415,8 +2414,7 @@ namespace ALSARO.WebControls.Navigation
 
 		internal bool IsForceHighlightedMenuItem(XmlNode menuItemNode)
 		{
-			bool b = true;
-			return menuItemNode.Attributes["IsForceHighlighted"] != null && bool.Parse(menuItemNode.Attributes["IsForceHighlighted"].Value) == b;
+			return menuItemNode.Attributes["IsForceHighlighted"] != null && bool.Parse(menuItemNode.Attributes["IsForceHighlighted"].Value);
 		}
 
 		internal bool IsCurrentURL(string url)
@@ -2469,8 +2467,7 @@ namespace ALSARO.WebControls.Navigation
 		/// </summary>
 		private MenuItem FindCurrentMenuItem() 
 		{
-			XmlNode curMenuItemNode = null;
-            curMenuItemNode = FindCurrentMenuItemNode(StartGroupNode, true, true);
+			XmlNode curMenuItemNode = FindCurrentMenuItemNode(StartGroupNode, true, true);
 			if (curMenuItemNode != null) 
 			{ 
 				return MenuItemFromElement((XmlElement) curMenuItemNode);

@@ -95,8 +95,8 @@ using System.Xml;
 				// NullReferenceException.
 				outscript = "if (document.readyState == 'complete') aspnm_groupMsOut('"+
 						ClientSideID + "', '" +
-						((XmlNode)GroupNode).ParentNode.Attributes["ClientSideID"].Value + "', '" +
-						((XmlNode)GroupNode).ParentNode.ParentNode.Attributes["ClientSideID"].Value + "', "+
+						GroupNode.ParentNode.Attributes["ClientSideID"].Value + "', '" +
+						GroupNode.ParentNode.ParentNode.Attributes["ClientSideID"].Value + "', "+
 						Menu.ExpandDelay.ToString() + ", " + 
 						getCollapseEffect() +");";
 				if(Menu.Enabled){

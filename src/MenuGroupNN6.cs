@@ -96,8 +96,8 @@ using System.Xml.Xsl;
 				// group; both must carry ClientSideID.
 				string outscript = "aspnm_groupMsOut('"+
 					ClientSideID + "', '" +
-					((XmlNode)GroupNode).ParentNode.Attributes["ClientSideID"].Value + "', '" +
-					((XmlNode)GroupNode).ParentNode.ParentNode.Attributes["ClientSideID"].Value + "', " +
+					GroupNode.ParentNode.Attributes["ClientSideID"].Value + "', '" +
+					GroupNode.ParentNode.ParentNode.Attributes["ClientSideID"].Value + "', " +
 					Menu.ExpandDelay + ", event)";
 				
 				// set default style if no stylesheet is loaded:

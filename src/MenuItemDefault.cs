@@ -122,9 +122,9 @@ namespace ALSARO.WebControls.Navigation
 				// line up.
 				output.Write("<td style=\"padding:0;\" width=" + ParentGroup.MaxLeftIconWidth + "><img src=\"" + LeftIcon + "\" border=0");
                 
-				if(((XmlElement)ItemNode).Attributes["LeftIconWidth"] != null)
+				if(ItemNode.Attributes["LeftIconWidth"] != null)
 					output.Write(" width=" + LeftIconWidth.ToString());
-				if(((XmlElement)ItemNode).Attributes["LeftIconHeight"] != null)
+				if(ItemNode.Attributes["LeftIconHeight"] != null)
 					output.Write(" height=" + LeftIconHeight.ToString());
 				output.Write("></td>");
 			}
@@ -147,9 +147,9 @@ namespace ALSARO.WebControls.Navigation
 			{
 				output.Write("<td style=\"padding:0;\" width=" + ParentGroup.MaxRightIconWidth + "><img src=\"" + RightIcon + "\" border=0");
                 
-				if(((XmlElement)ItemNode).Attributes["RightIconWidth"] != null)
+				if(ItemNode.Attributes["RightIconWidth"] != null)
 					output.Write(" width=" + RightIconWidth.ToString());
-				if(((XmlElement)ItemNode).Attributes["RightIconHeight"] != null)
+				if(ItemNode.Attributes["RightIconHeight"] != null)
 					output.Write(" height=" + RightIconHeight.ToString());
 				output.Write("></td>");
 			}

@@ -381,7 +381,7 @@ using System.Xml;
 				if(ItemNode.ChildNodes[0].Attributes["ExpandDirection"] != null &&
 					Menu.MenuStyle == ASPnetMenuStyle.FreeStyle){
 					
-					expDir = ((XmlNode)ItemNode.ChildNodes[0].Attributes["ExpandDirection"]).Value.ToLower();
+					expDir = ItemNode.ChildNodes[0].Attributes["ExpandDirection"].Value.ToLower();
 				}else if(ItemNode.ParentNode == Menu.StartGroupNode &&
 					Menu.MenuStyle == ASPnetMenuStyle.ClassicHorizontal){
 					
@@ -396,14 +396,14 @@ using System.Xml;
 				// Offsets are copied into the script unquoted, so they must be numeric script
 				// literals.
 				if(ItemNode.ChildNodes[0].Attributes["ExpandOffsetX"] !=  null)
-					offsetX = ((XmlNode)ItemNode.ChildNodes[0].Attributes["ExpandOffsetX"]).Value;
+					offsetX = ItemNode.ChildNodes[0].Attributes["ExpandOffsetX"].Value;
 				if(ItemNode.ChildNodes[0].Attributes["ExpandOffsetY"] !=  null)
-					offsetY = ((XmlNode)ItemNode.ChildNodes[0].Attributes["ExpandOffsetY"]).Value;
+					offsetY = ItemNode.ChildNodes[0].Attributes["ExpandOffsetY"].Value;
 				
 				string expEffect = getExpandEffect();
 				script = "if (document.readyState == 'complete') aspnm_itemMsOver('" +
 					ClientSideID + "', '" +
-					((XmlNode)ItemNode.ChildNodes[0].Attributes["ClientSideID"]).Value + "', '"+
+					ItemNode.ChildNodes[0].Attributes["ClientSideID"].Value + "', '"+
 					expDir + "', "+
 					offsetX + ", "+
 					offsetY + ", "+
@@ -426,7 +426,7 @@ using System.Xml;
 				script = "if (document.readyState == 'complete') aspnm_itemMsOut('" +
 					ClientSideID + "', '" +
 					ParentGroup.ClientSideID + "', '" +
-					((XmlNode)ItemNode.ChildNodes[0].Attributes["ClientSideID"]).Value + "', " +
+					ItemNode.ChildNodes[0].Attributes["ClientSideID"].Value + "', " +
 					Menu.ExpandDelay + ", "+
 					getCollapseEffect() +");";
 			}

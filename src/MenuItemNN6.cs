@@ -208,8 +208,7 @@ namespace ALSARO.WebControls.Navigation
 				output.AddAttribute("onmousedown", eventMouseDown);
 			}
 
-			string eventClick;
-			eventClick = generateClickCommand();
+			string eventClick = generateClickCommand();
 			if (eventClick!="")
 			{
 				output.AddAttribute("onclick", eventClick);
@@ -239,11 +238,11 @@ namespace ALSARO.WebControls.Navigation
 					+ " src=\"" + LeftIcon + "\" border=0");
 					// The icon size is written only when the XML node sets it, leaving the image
 					// at its natural size otherwise.
-					if (((XmlNode)ItemNode).Attributes["LeftIconWidth"]!=null)
+					if (ItemNode.Attributes["LeftIconWidth"]!=null)
 					{
 						output.Write(" width=" + LeftIconWidth.ToString());
 					}
-					if (((XmlNode)ItemNode).Attributes["LeftIconHeight"]!=null)
+					if (ItemNode.Attributes["LeftIconHeight"]!=null)
 					{
 						output.Write(" height=" + LeftIconHeight.ToString());
 					}
@@ -288,11 +287,11 @@ namespace ALSARO.WebControls.Navigation
 			{
 				output.Write("<td align=right style=\"padding:0;\" width=" + ParentGroup.MaxRightIconWidth + "><img id=" + RIconEvent 
 					+ " src=\"" + RightIcon + "\" border=0");
-					if (((XmlNode)ItemNode).Attributes["RightIconWidth"]!=null)
+					if (ItemNode.Attributes["RightIconWidth"]!=null)
 					{
 						output.Write(" width=" + RightIconWidth.ToString());
 					}
-					if (((XmlNode)ItemNode).Attributes["RightIconHeight"]!=null)
+					if (ItemNode.Attributes["RightIconHeight"]!=null)
 					{
 						output.Write(" height=" + RightIconHeight.ToString());
 					}
@@ -318,9 +317,7 @@ namespace ALSARO.WebControls.Navigation
 		public override void RenderImageItem(HtmlTextWriter output)
 		{
 			// Builds the whole cell as one string, the title attribute included.
-			string strImgTag;
-
-			strImgTag = "<td";
+			string strImgTag = "<td";
 		
 			if (Width!=null)
 			{
@@ -358,8 +355,7 @@ namespace ALSARO.WebControls.Navigation
 
 			strImgTag = strImgTag + ">";
 
-			string eventClick;
-			eventClick = generateClickCommand();
+			string eventClick = generateClickCommand();
 			if (eventClick!="")
 			{
 				strImgTag = strImgTag + "<a href=\"javascript:" + eventClick + "\">";
@@ -449,21 +445,21 @@ namespace ALSARO.WebControls.Navigation
 		protected string generateSubGroupExpand()
 		{
 			string result = "";
-			if ((((XmlNode)ItemNode).HasChildNodes) && (Menu.Enabled==true) && (Menu.CurrentRenderingLevel!=0))
+			if ((ItemNode.HasChildNodes) && (Menu.Enabled==true) && (Menu.CurrentRenderingLevel!=0))
 			{
 				string expandDirection;
 				// An explicit ExpandDirection on the subgroup applies only in FreeStyle; other
 				// styles use the defaults below.
-				if ((((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandDirection"]!=null) 
+				if ((ItemNode.ChildNodes[0].Attributes["ExpandDirection"]!=null) 
 					&& Menu.MenuStyle==ASPnetMenuStyle.FreeStyle)
 				{
-					expandDirection = ((XmlNode)((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandDirection"]).Value.ToLower();
+					expandDirection = ItemNode.ChildNodes[0].Attributes["ExpandDirection"].Value.ToLower();
 				}
 				else
 				{
 					// Top-level items of a ClassicHorizontal menu open below; all others open to
 					// the right.
-					if ((((XmlNode)ItemNode).ParentNode==Menu.StartGroupNode) 
+					if ((ItemNode.ParentNode==Menu.StartGroupNode) 
 						&& (Menu.MenuStyle==ASPnetMenuStyle.ClassicHorizontal))
 					{
 						expandDirection = "belowleft";
@@ -476,19 +472,19 @@ namespace ALSARO.WebControls.Navigation
 				// Offsets are inserted into the script unquoted, so the attribute values must be
 				// numeric script literals.
 				string offsetX = "0";
-				if (((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandOffsetX"]!=null)
+				if (ItemNode.ChildNodes[0].Attributes["ExpandOffsetX"]!=null)
 				{
-					offsetX = ((XmlNode)((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandOffsetX"]).Value;
+					offsetX = ItemNode.ChildNodes[0].Attributes["ExpandOffsetX"].Value;
 				}
 				string offsetY = "0";
-				if (((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandOffsetY"]!=null)
+				if (ItemNode.ChildNodes[0].Attributes["ExpandOffsetY"]!=null)
 				{
-					offsetY = ((XmlNode)((XmlNode)ItemNode).ChildNodes[0].Attributes["ExpandOffsetY"]).Value;
+					offsetY = ItemNode.ChildNodes[0].Attributes["ExpandOffsetY"].Value;
 				}
 				// Its result is not used here.
 				getExpandEffect();
 				result = " aspnm_itemMsOver('" + ClientSideID + "', '";
-				result = result + ((XmlNode)((XmlNode)ItemNode).ChildNodes[0].Attributes["ClientSideID"]).Value + "', '";
+				result = result + ItemNode.ChildNodes[0].Attributes["ClientSideID"].Value + "', '";
 				result = result + expandDirection + "', ";
 				result = result + offsetX + ", ";
 				result = result + offsetY + ", ";
@@ -504,11 +500,11 @@ namespace ALSARO.WebControls.Navigation
 		protected string generateSubGroupCollapse()
 		{
 			string result = "";
-			if ((((XmlNode)ItemNode).HasChildNodes) && (Menu.Enabled==true) && (Menu.CurrentRenderingLevel!=0))
+			if ((ItemNode.HasChildNodes) && (Menu.Enabled==true) && (Menu.CurrentRenderingLevel!=0))
 			{
 				result = "aspnm_itemMsOut('" + ClientSideID + "', '";
 				result = result + ParentGroup.ClientSideID + "', '";
-				result = result + ((XmlNode)((XmlNode)ItemNode).ChildNodes[0].Attributes["ClientSideID"]).Value + "', ";
+				result = result + ItemNode.ChildNodes[0].Attributes["ClientSideID"].Value + "', ";
 				result = result + Menu.ExpandDelay.ToString() + ", event);";
 			}
 			return result;

@@ -197,7 +197,7 @@ namespace ALSARO.WebControls.Navigation
 			string mykey="";
 			// Milliseconds become seconds with an invariant culture so the decimal point survives
 			// any server culture, e.g. 500 gives "0.5".
-			string durationStr = (Menu.EffectDuration / (float)1000.0).ToString(NumberFormatInfo.InvariantInfo);
+			string durationStr = (Menu.EffectDuration / 1000f).ToString(NumberFormatInfo.InvariantInfo);
 
 			if(Menu.supportEffects())
 			{
