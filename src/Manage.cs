@@ -236,9 +236,9 @@ namespace ALSARO.WebControls.Navigation
         
 		public MenuItem Add()
 		{
-			XmlElement newGroupNode = _parentGroup.GroupNode.OwnerDocument.CreateElement("MenuItem");
-			_parentGroup.GroupNode.AppendChild(newGroupNode);
-			return MenuItemFromChildNode(newGroupNode);
+			XmlElement newItemNode = _parentGroup.GroupNode.OwnerDocument.CreateElement("MenuItem");
+			_parentGroup.GroupNode.AppendChild(newItemNode);
+			return MenuItemFromChildNode(newItemNode);
 		}
 
 		public MenuItem AddAt(int index)
@@ -250,18 +250,18 @@ namespace ALSARO.WebControls.Navigation
 			if(_parentGroup.GroupNode.ChildNodes.Count == index)
 				return Add();
 
-			XmlElement newGroupNode = _parentGroup.GroupNode.OwnerDocument.CreateElement("MenuItem");
+			XmlElement newItemNode = _parentGroup.GroupNode.OwnerDocument.CreateElement("MenuItem");
 			// The node at that position may be an item, a comment or text.
-			XmlNode otherGroupNode = _parentGroup.GroupNode.ChildNodes[index];
-			_parentGroup.GroupNode.InsertBefore(newGroupNode, otherGroupNode);
-			return MenuItemFromChildNode(newGroupNode);
+			XmlNode nodeAtIndex = _parentGroup.GroupNode.ChildNodes[index];
+			_parentGroup.GroupNode.InsertBefore(newItemNode, nodeAtIndex);
+			return MenuItemFromChildNode(newItemNode);
 		}
 
 		public void Clear()
 		{
 			// Count is read once because each Remove(0) shrinks the live child list.
-			int l = Count;
-			for(int i = 0; i < l; i++)
+			int count = Count;
+			for(int i = 0; i < count; i++)
                 Remove(0);
 		}
 

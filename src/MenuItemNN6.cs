@@ -160,29 +160,29 @@ namespace ALSARO.WebControls.Navigation
 				output.AddAttribute("height", Height.ToString());
 			}
 
-			string LIconEvent;
+			string leftIconID;
 			// Each icon takes the next value of the menu-wide IconCount, so icon ids stay unique
 			// across the whole menu; the left icon is numbered before the right. With IconCount at
 			// 4 and both icons set, ids end in _icon_5 and _icon_6.
 			if (LeftIcon!=null)
 			{
 				Menu.IconCount++;
-				LIconEvent = "'" + Menu.ClientID+"_icon_"+Menu.IconCount.ToString() + "'";
+				leftIconID = "'" + Menu.ClientID+"_icon_"+Menu.IconCount.ToString() + "'";
 			}
 			else
 			{
 				// "null" is a script literal for items without that icon.
-				LIconEvent = "null";
+				leftIconID = "null";
 			}
-			string RIconEvent;
+			string rightIconID;
 			if (RightIcon!=null)
 			{
 				Menu.IconCount++;
-				RIconEvent = "'" + Menu.ClientID+"_icon_"+Menu.IconCount.ToString() + "'";
+				rightIconID = "'" + Menu.ClientID+"_icon_"+Menu.IconCount.ToString() + "'";
 			}
 			else
 			{
-				RIconEvent = "null";
+				rightIconID = "null";
 			}
 
 			string eventMouseOver = "";
@@ -234,7 +234,7 @@ namespace ALSARO.WebControls.Navigation
 
 			if (LeftIcon!=null)
 			{
-				output.Write("<td style=\"padding:0;\" width=" + ParentGroup.MaxLeftIconWidth + "><img id=" + LIconEvent 
+				output.Write("<td style=\"padding:0;\" width=" + ParentGroup.MaxLeftIconWidth + "><img id=" + leftIconID 
 					+ " src=\"" + LeftIcon + "\" border=0");
 					// The icon size is written only when the XML node sets it, leaving the image
 					// at its natural size otherwise.
@@ -285,7 +285,7 @@ namespace ALSARO.WebControls.Navigation
 
 			if (RightIcon!=null)
 			{
-				output.Write("<td align=right style=\"padding:0;\" width=" + ParentGroup.MaxRightIconWidth + "><img id=" + RIconEvent 
+				output.Write("<td align=right style=\"padding:0;\" width=" + ParentGroup.MaxRightIconWidth + "><img id=" + rightIconID 
 					+ " src=\"" + RightIcon + "\" border=0");
 					if (ItemNode.Attributes["RightIconWidth"]!=null)
 					{

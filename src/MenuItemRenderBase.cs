@@ -129,7 +129,7 @@ namespace ALSARO.WebControls.Navigation
 
 		protected string generateClickCommand()
 		{
-			string cmd = "", cmd1 = "", cmd2 = "";
+			string cmd = "", navigateCommand = "", itemURL = "";
 
 			// A disabled item gets an empty command, so clicking does nothing.
 			if(IsDisabled)
@@ -146,21 +146,21 @@ namespace ALSARO.WebControls.Navigation
 			if(URL != null)
 			{
 				if(URLAbsolute)
-					cmd2 = URL;
+					itemURL = URL;
 				else
-					cmd2 = Menu.BaseURL + URL;
+					itemURL = Menu.BaseURL + URL;
 
 				if(URLTarget != null)
-					cmd1 = "aspnm_hideAllGroups();window.open('" +cmd2 + "','" + URLTarget + "');";
+					navigateCommand = "aspnm_hideAllGroups();window.open('" +itemURL + "','" + URLTarget + "');";
 				else
-					cmd1 = "aspnm_hideAllGroups();document.location.href='" + cmd2 +"';";
+					navigateCommand = "aspnm_hideAllGroups();document.location.href='" + itemURL +"';";
 			}
 
 			// With both URL and ID set, navigating to the current page would raise no selection
 			// event, so a postback is used instead.
 			if(URL != null && ID == null)
 			{	
-                cmd = cmd1;
+                cmd = navigateCommand;
 			}
 			else if(URL == null && ID != null)
 			{
@@ -168,10 +168,10 @@ namespace ALSARO.WebControls.Navigation
 			}
 			else if(URL != null && ID != null)
 			{
-				if(Menu.IsCurrentURL(cmd2))	// Same URL, must postback
+				if(Menu.IsCurrentURL(itemURL))	// Same URL, must postback
 					cmd = Menu.Page.GetPostBackClientHyperlink(Menu, ID);
 				else
-					cmd = cmd1;
+					cmd = navigateCommand;
 			}
 
 			// Postback links start with "javascript:", which is stripped because the result goes
@@ -194,7 +194,7 @@ namespace ALSARO.WebControls.Navigation
 		protected string getExpandEffect()
 		{
             string txt = "null";
-			string mykey="";
+			string effectName="";
 			// Milliseconds become seconds with an invariant culture so the decimal point survives
 			// any server culture, e.g. 500 gives "0.5".
 			string durationStr = (Menu.EffectDuration / 1000f).ToString(NumberFormatInfo.InvariantInfo);
@@ -206,8 +206,8 @@ namespace ALSARO.WebControls.Navigation
                 if(((XmlElement)ItemNode.ChildNodes[0]).Attributes["ExpandEffect"] != null)
 				{
 					// Unknown names leave the result "null", meaning no transition.
-					mykey = ((XmlElement)ItemNode.ChildNodes[0]).Attributes["ExpandEffect"].Value.ToLower();
-					switch(mykey)
+					effectName = ((XmlElement)ItemNode.ChildNodes[0]).Attributes["ExpandEffect"].Value.ToLower();
+					switch(effectName)
 					{
 						case "none":
 							txt = "null";
